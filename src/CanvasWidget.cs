@@ -7,12 +7,10 @@ using Core.Utils;
 using Core.Events;
 using Evrario;
 using Evrario.Market;
-using Core.Localization;
 using Core.Audio;
 using Assests.SDKManager.Scripts.Services.Ads;
 using Assests.SDKManager.Scripts.Services.HapticFeedback;
 using DrawItServerObject;
-using Assests.SDKManager.Scripts.Services.Analytics.Service;
 
 /// <summary>
 /// Runs the drawing canvas during a game: drawing state, stroke evaluation, skip and clear buttons,
@@ -320,10 +318,20 @@ public class CanvasWidget : MonoBehaviour
 
         if (IsDrawingEnabled())
         {
+            // With no skip left and video allowed, a rewarded video pays for the skip instead
+            // (WatchVideoForSkipsCallback finishes it).
+            if (MonoSingleton<BankManager>.Instance.GetCurrencyBalance("skip") <= 0 && AllowVideoRewardForSkip())
+            {
+                if (AdManager.Instance.IsRewardVideoAdReady)
+                    AdManager.Instance.ShowRewardedAd("OnSkipPressed");
+                else
+                    PopupBase.ShowPopup<PopUpNoConnection>("Prefabs/PopUps/PopUpNoConnection");
+                return;
+            }
             m_drawingArea.ClearDrawing();
             EnableDrawing(false);
             m_skippedKangaroo.PlayIn();
-            MonoSingleton<MutationHistoryManager>.Instance.DoBankTransaction("skip", 1, "use_skip");
+            MonoSingleton<MutationHistoryManager>.Instance.DoBankTransaction("skip", -1, "use_skip");
             GameScreen.ANALYTICS_SKIPS_USED++;
             ConfigSkipbuttonVisual();
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UI;
 using DrawItServerObject;
-using Core.Utils; using Core.Audio; using Core.Events; using Core.Localization; 
+using Core.Utils; using Core.Audio; using Core.Events; 
 using Evrario; using Evrario.Market; 
 
 /// <summary>

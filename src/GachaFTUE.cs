@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Core.Catapult;
 using Core.Utils;
 using UnityEngine.UI;
 using Core.Localisation;

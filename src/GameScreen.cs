@@ -6,7 +6,6 @@ using Core.Utils;
 using Core.Events;
 using UI;
 using Core.Localisation;
-using Evrario.AssetPackaging;
 using Assests.SDKManager.Scripts.Services.Ads;
 using Assests.SDKManager.Scripts.Services.GameData;
 using Assests.SDKManager.Scripts.Services.Analytics;

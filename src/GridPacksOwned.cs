@@ -1,4 +1,3 @@
-using Core.Catapult;
 using Core.Utils;
 using LanneVik;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Core.Utils;
 using Core.Audio;
 using UI;
 using Core.Localisation;
-using Evrario.Game;
 using Assests.SDKManager.Scripts.Services.Extentions;
 using Assests.SDKManager.Scripts.Services.HapticFeedback;
 

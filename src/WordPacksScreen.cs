@@ -4,6 +4,7 @@ using LanneVik;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
+using DrawItServerObject;
 
 using Popup = Core.Utils.PopupBase;
 
@@ -380,11 +381,10 @@ public class WordPacksScreen : UI.Screen
         {
             DrawItGameSettings settings = DrawItGameSettingsManager.Instance.GetGameSettings();
             int numPurchases = Core.Utils.SaveDataManager.GetInt("GATCHAS_PURCHASED", 0);
-            numPurchases++;
-            // The count is raised before use and clamped to the last cost. With three costs,
-            // purchases 1, 2, 3 and on charge costs[1], costs[2], costs[2].
+            // The cost is read at the stored count, then the raised count is stored, both clamped to
+            // the last cost. With three costs, purchases 1, 2, 3 and on charge costs[0], costs[1], costs[2].
             numPurchases = Mathf.Min(numPurchases, settings.gatchaSettings.costs.Length - 1);
-            Core.Utils.SaveDataManager.SetInt("GATCHAS_PURCHASED", numPurchases);
+            Core.Utils.SaveDataManager.SetInt("GATCHAS_PURCHASED", Mathf.Min(numPurchases + 1, settings.gatchaSettings.costs.Length - 1));
 
             // When GetLevel is true, no coins are charged and SetGameLevelVip is called instead.
             if (WordsManager.Instance.GetLevel())

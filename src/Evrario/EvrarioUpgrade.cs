@@ -1,6 +1,4 @@
 using System;
-using Core.Side_Effect;
-using MyData;
 using UnityEngine;
 namespace Evrario
 {

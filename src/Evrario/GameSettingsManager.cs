@@ -1,8 +1,6 @@
-using AssestsApp.Scripts;
 using Core.Utils;
 using LanneVik;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Evrario
 {

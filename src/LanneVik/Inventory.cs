@@ -12,5 +12,11 @@ namespace LanneVik
 	{
 		public string playerID;
 		public Dictionary<string, int> balances;
+
+		public int GetInventoryItemBalance(string code)
+		{
+			int balance;
+			return balances != null && balances.TryGetValue(code, out balance) ? balance : 0;
+		}
 	}
 }

@@ -3,9 +3,7 @@ using Core.Utils;
 using UnityEngine;
 using LanneVik;
 using Evrario.Utils;
-using Core.Side_Effect;
 using Core.Localisation;
-using AssestsApp.Scripts;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Assests.SDKManager.Scripts.Services.Ads;
-using Assests.SDKManager.Scripts.Services.Core;
 using Assests.SDKManager.Scripts.Services.GameData;
 using Core.Localisation;
 using Core.Utils;
 using Evrario.Market;
 using LanneVik;
-using Ionic.Zlib;
 using UnityEngine;
 
 namespace Evrario.Market

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Core.GameCloud;
 using Core.Debugging;
 
 namespace Evrario.Utils

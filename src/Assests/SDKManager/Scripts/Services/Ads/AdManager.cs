@@ -184,6 +184,7 @@ namespace Assests.SDKManager.Scripts.Services.Ads
 
         public void ShowBannerAd()
         {
+            UnityHelperFunc.Unity_BannerAds();
         }
 
         public void CloseBannerAd()

@@ -2,7 +2,6 @@ using Assests.SDKManager.Scripts.Services.Extentions;
 using Assests.SDKManager.Scripts.Services.GameData;
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Assests.SDKManager.Scripts.Services.Permissions
 {

@@ -46,6 +46,7 @@ namespace Assests.SDKManager.Scripts.Services.Push
 
         private void PostNotification(Dictionary<string, string> contentsDic, DateTime send_after)
         {
+            PushService.PostNotification(_appId, contentsDic, send_after);
         }
 
         /// <summary>

@@ -1,0 +1,91 @@
+// The host's part: loads the splash scene, runs the player loop and reads host commands from stdin, one a line.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main()
+    {
+        SceneManager.LoadScene("LoadingScene");
+        EngineHost.Step();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+            {
+                continue;
+            }
+            switch (parts[0])
+            {
+                case "wait":
+                    EngineHost.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+                    break;
+                case "send":
+                    Send(parts);
+                    break;
+                case "draw":
+                    Draw(parts);
+                    break;
+                case "gui":
+                    GUI.HostClick(line.Trim().Substring(4));
+                    EngineHost.Step();
+                    break;
+                case "permission":
+                    if (parts[1] == "grant") { Permission.HostAnswer = true; Permission.HostGrantAll(); }
+                    else { Permission.HostAnswer = false; Permission.HostRevokeAll(); }
+                    break;
+                case "dump":
+                    Console.WriteLine(EngineHost.Dump());
+                    break;
+                case "quit":
+                    return;
+                default:
+                    Console.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+        }
+    }
+
+    private static void Send(string[] parts)
+    {
+        GameObject target = GameObject.Find(parts[1]) ?? GameObject.Find(parts[1] + "(Clone)");
+        if (target == null)
+        {
+            Console.WriteLine("no object named " + parts[1]);
+            return;
+        }
+        if (parts.Length > 3)
+        {
+            target.SendMessage(parts[2], string.Join(" ", parts, 3, parts.Length - 3));
+        }
+        else
+        {
+            target.SendMessage(parts[2]);
+        }
+        EngineHost.Step();
+    }
+
+    private static void Draw(string[] parts)
+    {
+        for (int i = 1; i < parts.Length; i++)
+        {
+            string[] xy = parts[i].Split(',');
+            Vector3 point = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+            if (i == 1)
+            {
+                Input.HostPress(point);
+            }
+            else
+            {
+                Input.HostMove(point);
+            }
+            EngineHost.Step();
+        }
+        Input.HostRelease();
+        EngineHost.Step();
+    }
+}

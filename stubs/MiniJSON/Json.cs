@@ -1,0 +1,89 @@
+// Stands in for the MiniJSON parser/writer plugin, built on System.Text.Json.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+
+namespace MiniJSON
+{
+    /// <summary>JSON to and from plain objects: Dictionary&lt;string,object&gt;, List&lt;object&gt;, long, double, string, bool, null.</summary>
+    public static class Json
+    {
+        /// <summary>Parses json; null when it is not valid JSON.</summary>
+        public static object Deserialize(string json)
+        {
+            if (json == null) return null;
+            try
+            {
+                using var doc = JsonDocument.Parse(json);
+                return ToObject(doc.RootElement);
+            }
+            catch (JsonException) { return null; }
+        }
+
+        private static object ToObject(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    var dict = new Dictionary<string, object>();
+                    foreach (var p in e.EnumerateObject()) dict[p.Name] = ToObject(p.Value);
+                    return dict;
+                case JsonValueKind.Array:
+                    var list = new List<object>();
+                    foreach (var item in e.EnumerateArray()) list.Add(ToObject(item));
+                    return list;
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
+                case JsonValueKind.True: return true;
+                case JsonValueKind.False: return false;
+                default: return null;
+            }
+        }
+
+        /// <summary>Writes maps, lists, strings, bools, numbers and null; any other value as its string.</summary>
+        public static string Serialize(object obj)
+        {
+            using var stream = new MemoryStream();
+            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
+                Write(w, obj);
+            return Encoding.UTF8.GetString(stream.ToArray());
+        }
+
+        private static void Write(Utf8JsonWriter w, object value)
+        {
+            switch (value)
+            {
+                case null: w.WriteNullValue(); break;
+                case string s: w.WriteStringValue(s); break;
+                case bool b: w.WriteBooleanValue(b); break;
+                case char c: w.WriteStringValue(c.ToString()); break;
+                case IDictionary dict:
+                    w.WriteStartObject();
+                    foreach (DictionaryEntry entry in dict)
+                    {
+                        w.WritePropertyName(entry.Key.ToString());
+                        Write(w, entry.Value);
+                    }
+                    w.WriteEndObject();
+                    break;
+                case IList list:
+                    w.WriteStartArray();
+                    foreach (object item in list) Write(w, item);
+                    w.WriteEndArray();
+                    break;
+                case float f: w.WriteNumberValue(f); break;
+                case double d: w.WriteNumberValue(d); break;
+                case decimal m: w.WriteNumberValue(m); break;
+                case ulong u: w.WriteNumberValue(u); break;
+                case sbyte or byte or short or ushort or int or uint or long:
+                    w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture)); break;
+                default: w.WriteStringValue(value.ToString()); break;
+            }
+        }
+    }
+}

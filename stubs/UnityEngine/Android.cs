@@ -1,0 +1,154 @@
+// Stands in for the engine's Java bridge and the phone's permission system.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine
+{
+    /// <summary>A failure on the Java side (missing class or method).</summary>
+    public class AndroidJavaException : Exception
+    {
+        public AndroidJavaException(string message) : base(message) { }
+    }
+
+    /// <summary>A Java object: here a C# object whose type's full name is the Java class name.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        protected readonly Type m_type;
+        protected readonly object m_instance;
+
+        /// <summary>Creates an instance of the class with these constructor arguments.</summary>
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            m_type = FindClass(className);
+            m_instance = Activator.CreateInstance(m_type, Unwrap(args));
+        }
+
+        internal AndroidJavaObject(Type type, object instance) { m_type = type; m_instance = instance; }
+
+        /// <summary>Calls an instance method.</summary>
+        public void Call(string methodName, params object[] args) => Invoke(m_instance, BindingFlags.Instance, methodName, args);
+
+        public void Dispose() { }
+
+        protected static Type FindClass(string className) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(t => t != null)
+            ?? throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+
+        protected static object[] Unwrap(object[] args) =>
+            (args ?? new object[] { null }).Select(a => a is AndroidJavaObject j ? j.m_instance : a).ToArray();
+
+        protected object Invoke(object target, BindingFlags kind, string methodName, object[] args)
+        {
+            args = Unwrap(args);
+            MethodInfo method = m_type.GetMethods(BindingFlags.Public | kind)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            if (method == null)
+                throw new AndroidJavaException("java.lang.NoSuchMethodError: " + m_type.FullName + "." + methodName);
+            try { return method.Invoke(target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+    }
+
+    /// <summary>A Java class: static methods and fields of the C# type of that full name.</summary>
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        /// <summary>Throws AndroidJavaException when no such class is loaded, as on a device without it.</summary>
+        public AndroidJavaClass(string className) : base(FindClass(className), null) { }
+
+        /// <summary>Calls a static method.</summary>
+        public void CallStatic(string methodName, params object[] args) => Invoke(null, BindingFlags.Static, methodName, args);
+
+        /// <summary>Reads a static field or property; a plain object is wrapped when T is AndroidJavaObject.</summary>
+        public T GetStatic<T>(string fieldName)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.Static;
+            MemberInfo member = (MemberInfo)m_type.GetField(fieldName, flags) ?? m_type.GetProperty(fieldName, flags)
+                ?? throw new AndroidJavaException("java.lang.NoSuchFieldError: " + m_type.FullName + "." + fieldName);
+            object value = member is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)member).GetValue(null);
+            if (typeof(T) == typeof(AndroidJavaObject) && value != null && !(value is AndroidJavaObject))
+                value = new AndroidJavaObject(value.GetType(), value);
+            return (T)value;
+        }
+    }
+}
+
+namespace UnityEngine.Android
+{
+    /// <summary>Answers to a permission request, one event per permission name.</summary>
+    public class PermissionCallbacks
+    {
+        public event Action<string> PermissionGranted;
+        public event Action<string> PermissionDenied;
+        public event Action<string> PermissionDeniedAndDontAskAgain;
+
+        internal void Granted(string name) => PermissionGranted?.Invoke(name);
+        internal void Denied(string name) => PermissionDenied?.Invoke(name);
+
+        /// <summary>Falls back to PermissionDenied when nobody listens for "don't ask again", as the engine does.</summary>
+        internal void DeniedForGood(string name)
+        {
+            if (PermissionDeniedAndDontAskAgain != null) PermissionDeniedAndDontAskAgain(name);
+            else Denied(name);
+        }
+    }
+
+    /// <summary>The phone's permission system; the host sets what is granted and how the user answers.</summary>
+    public static class Permission
+    {
+        private static bool m_allGranted;
+        private static readonly System.Collections.Generic.HashSet<string> m_granted = new System.Collections.Generic.HashSet<string>();
+        // Denied names; true when the denial was "don't ask again".
+        private static readonly System.Collections.Generic.Dictionary<string, bool> m_denied = new System.Collections.Generic.Dictionary<string, bool>();
+
+        /// <summary>Host: the user's answer to the next requests (true grants).</summary>
+        public static bool HostAnswer = true;
+
+        /// <summary>Host: a denial is "don't ask again".</summary>
+        public static bool HostDontAskAgain;
+
+        public static bool HasUserAuthorizedPermission(string permission) => m_allGranted || m_granted.Contains(permission);
+
+        /// <summary>True after a plain denial; false before any request or after "don't ask again".</summary>
+        public static bool ShouldShowRequestPermissionRationale(string permission) =>
+            !HasUserAuthorizedPermission(permission) && m_denied.TryGetValue(permission, out bool forGood) && !forGood;
+
+        /// <summary>Asks for each name and answers at once through the callbacks.</summary>
+        public static void RequestUserPermissions(string[] permissions, PermissionCallbacks callbacks)
+        {
+            foreach (string name in permissions)
+            {
+                if (HasUserAuthorizedPermission(name)) callbacks?.Granted(name);
+                else if (m_denied.TryGetValue(name, out bool forGood) && forGood) callbacks?.DeniedForGood(name);
+                else if (HostAnswer)
+                {
+                    m_denied.Remove(name);
+                    m_granted.Add(name);
+                    callbacks?.Granted(name);
+                }
+                else
+                {
+                    m_denied[name] = HostDontAskAgain;
+                    if (HostDontAskAgain) callbacks?.DeniedForGood(name);
+                    else callbacks?.Denied(name);
+                }
+            }
+        }
+
+        /// <summary>Host: every permission is granted.</summary>
+        public static void HostGrantAll() { m_allGranted = true; }
+
+        /// <summary>Host: no permission is granted (earlier denials are kept).</summary>
+        public static void HostRevokeAll() { m_allGranted = false; m_granted.Clear(); }
+
+        /// <summary>Host: a fresh phone: nothing granted or denied, the user grants.</summary>
+        public static void HostReset()
+        {
+            HostRevokeAll();
+            m_denied.Clear();
+            HostAnswer = true;
+            HostDontAskAgain = false;
+        }
+    }
+}
