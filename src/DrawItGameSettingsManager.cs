@@ -39,6 +39,5 @@ public class DrawItGameSettingsManager : GameSettingsManager
     public void SetTutorialTime(long time)
     {
         SaveDataManager.SetString(TUTORIAL_TIME, time.ToString());
-        SaveDataManager.Instance.Save(false);
     }
 }

@@ -87,8 +87,7 @@ namespace Evrario
 		private void Save()
 		{
 			State state = new State { bank = m_bankMutationTree, inventory = m_inventoryMutationTree };
-			SaveDataManager.SetString(SAVE_KEY, JsonConvert.SerializeObject(state));
-			SaveDataManager.Instance.Save(false);
+			SaveDataManager.SetString(SAVE_KEY, JsonConvert.SerializeObject(state)); // writes with Save(false)
 		}
 	}
 }
