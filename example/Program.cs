@@ -9,6 +9,8 @@ public static class Program
 {
     public static void Main()
     {
+        // The SDK's debug switch: logs and the debug GUI (AdsDebug, Uplevel, AddCoin).
+        Assests.SDKManager.Scripts.Logger.bDebug = Environment.GetEnvironmentVariable("DRAWIT_DEBUG") == "1";
         SceneManager.LoadScene("LoadingScene");
         EngineHost.Step();
         string line;
@@ -52,7 +54,7 @@ public static class Program
 
     private static void Send(string[] parts)
     {
-        GameObject target = GameObject.Find(parts[1]) ?? GameObject.Find(parts[1] + "(Clone)");
+        GameObject target = Find(parts[1]);
         if (target == null)
         {
             Console.WriteLine("no object named " + parts[1]);
@@ -67,6 +69,21 @@ public static class Program
             target.SendMessage(parts[2]);
         }
         EngineHost.Step();
+    }
+
+    /// <summary>An object by name, a copy's "(Clone)" may be left off; "Name#N" is the N-th object of that name.</summary>
+    private static GameObject Find(string name)
+    {
+        string[] parts = name.Split('#');
+        int index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if ((t.name == parts[0] || t.name == parts[0] + "(Clone)") && --index == 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
     }
 
     private static void Draw(string[] parts)

@@ -89,9 +89,10 @@ public class XPBar : MonoBehaviour
         float step = m_barMax > 0f ? Mathf.Min(m_xpToFill, m_barMax * FILL_SPEED * Time.deltaTime) : m_xpToFill;
         m_xpToFill -= step;
         m_floatTempBarValue += step;
-        if (m_barMax > 0 && m_floatTempBarValue >= m_barMax)
+        // XP is whole: the half-point margin absorbs the float drift of the per-frame steps.
+        if (m_barMax > 0 && m_floatTempBarValue >= m_barMax - 0.5f)
         {
-            m_floatTempBarValue -= m_barMax;
+            m_floatTempBarValue = Mathf.Max(0f, m_floatTempBarValue - m_barMax);
             m_barLevel++;
             m_barMax = Core.XP.XPManager.Instance.GetNextLevelXPForLevel(m_barLevel);
             LevelUpEvent();
