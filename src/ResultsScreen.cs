@@ -380,13 +380,14 @@ public class ResultsScreen : UI.Screen
     }
 
     /// <summary>
-    /// The skips video pays the skips and also the base coins. It restores the listener volume to 1
-    /// before leaving.
+    /// The skips video pays the skips and also the base coins, and the offer counts as taken. It
+    /// restores the listener volume to 1 before leaving.
     /// </summary>
     public void OnExtraSkipsPressedVideo(string s)
     {
         if (s == "OnExtraSkipsPressed")
         {
+            m_skipsPressed = true;
             AwardSkips();
             AwardCoins();
             AudioListener.volume = 1;

@@ -8,10 +8,11 @@ using Xunit;
 
 public class CustomiseTests
 {
-    static DrawItCustomiseCell[] Open(bool adsReady = false, int level = 1)
+    static DrawItCustomiseCell[] Open(bool adsReady = false, int level = 1, string own = null)
     {
         World.StartMainScene();
         SaveDataManager.SetInt("level", level);
+        if (own != null) Evrario.MutationHistoryManager.Instance.DoInventoryTransaction(own, 1);
         if (adsReady) EngineHost.Run(6);
         World.Send("StartScreen", "OnCustomisePressed");
         return UnityEngine.Object.FindObjectsOfType<DrawItCustomiseCell>().OrderBy(c => c.transform.GetSiblingIndex()).ToArray();
@@ -26,14 +27,15 @@ public class CustomiseTests
     [Fact]
     public void GridIsSortedAndEachCellShowsItsState()
     {
-        var cells = Open();
-        Assert.Equal("Unicorn Pencil Robot Cat Dino Comingsoon",
+        var cells = Open(own: "drawit_character_cat");
+        Assert.Equal("Unicorn Pencil Cat Robot Dino Comingsoon",
             string.Join(" ", cells.Select(c => c.GetCellData().product.clientID.Replace("Character", ""))));
         Assert.Equal("CustomiseCell(Clone)", cells[0].name);
         Assert.True(Cell(cells, "PencilCharacter").IsCellEquipped());
-        Assert.Single(cells, c => c.IsCellUnlocked());
+        Assert.Equal(new[] { false, true, true, false, false, false }, cells.Select(c => c.IsCellUnlocked()));
+        Assert.Equal("Unlocked", Txt(cells[2], "Status"));
         Assert.Equal("VIP", Txt(cells[0], "Status"));
-        Assert.Equal("Reach Level 2", Txt(cells[2], "UnlockAtLevel"));
+        Assert.Equal("Reach Level 2", Txt(cells[3], "UnlockAtLevel"));
         Assert.Equal("Watch 3 Videos", Txt(cells[4], "VideosRemaining"));
         Assert.Equal("Coming Soon", Txt(cells[5], "UnlockAtLevel"));
     }

@@ -15,7 +15,7 @@ public class MiscTests
         Transform placed = cam.transform.GetChild(0);
         Assert.Equal("Doodle(Clone)", placed.name);
         Assert.Equal(1000f, placed.localPosition.z);
-        var before = RenderTexture.active;
+        var before = RenderTexture.active = new RenderTexture(1, 1, 0);
         Texture2D image = rig.Render();
         Assert.Equal((64, 32), (image.width, image.height));
         Assert.Same(before, RenderTexture.active);

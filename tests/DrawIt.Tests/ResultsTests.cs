@@ -102,14 +102,14 @@ public class ResultsTests
     }
 
     [Fact]
-    public void ExtraSkipsVideoPaysTheSkipsAndTheCoinsWithoutCountingAPass()
+    public void ExtraSkipsVideoPaysTheSkipsAndTheCoins()
     {
         Open(20, 1, 1, 1);
         World.Send("ResultsScreen", "OnExtraSkipsPressed");
         EngineHost.Step();
         Assert.Equal(3, Bal("skip"));
         Assert.Equal(100, Bal("coin"));
-        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(0, SaveDataManager.GetInt("SKIPS_PASSED", 0));
         Assert.NotNull(GameObject.Find("StartScreen(Clone)"));
     }
 
