@@ -37,7 +37,6 @@ public class DrawItStart : MonoBehaviour
         {
             ProductManager.Instance.BuyProduct("drawit_product_starter", null);
             SaveData.SetBool("STARTER_GRANTED", true);
-            SaveData.Instance.Save(false);
         }
 
         SDKManagerSetting sdk = SDKManagerSetting.Instance;

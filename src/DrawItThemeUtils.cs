@@ -59,7 +59,6 @@ public class DrawItThemeUtils : MonoSingleton<DrawItThemeUtils>
     public void EquipItem(InventoryItemAccessor item)
     {
         SaveDataManager.SetString(EQUIPPED_CHARACTER, item.clientID);
-        MonoSingleton<SaveDataManager>.Instance.Save(false);
         UIEvents.SendItemEquippedEvent(item);
     }
 

@@ -15,19 +15,14 @@ namespace com.alvara.helper
         public static readonly List<(string method, string arg)> Calls = new List<(string method, string arg)>();
 
         private static List<(string receiver, string payload)> m_pending = new List<(string receiver, string payload)>();
-        private static bool m_billingPaid;
 
         static U3dPlugin() { EngineHost.BeforeUpdate += Deliver; }
 
-        /// <summary>Test only: billing answers paid ("2|id") instead of unpaid ("1|id").</summary>
-        public static void TestSetBillingPaid(bool paid) { m_billingPaid = paid; }
-
-        /// <summary>Forgets calls and pending answers; billing unpaid again.</summary>
+        /// <summary>Forgets calls and pending answers.</summary>
         public static void Reset()
         {
             Calls.Clear();
             m_pending.Clear();
-            m_billingPaid = false;
         }
 
         private static void Record(string method, string arg = null, string receiver = null, string payload = null)
@@ -64,7 +59,7 @@ namespace com.alvara.helper
 
         #region Billing
         public static void Android_Billing(string id) =>
-            Record("Android_Billing", id, "OnStoreBilling", (m_billingPaid ? "2|" : "1|") + id);
+            Record("Android_Billing", id, "OnStoreBilling", "1|" + id);
         public static void Android_Restore() => Record("Android_Restore", null, "OnStoreRestore", "1|");
         public static void Android_BillingPrice() => Record("Android_BillingPrice");
         public static void Android_CheckHuaWeiBilling() => Record("Android_CheckHuaWeiBilling");

@@ -13,7 +13,7 @@ namespace UnityEngine
     }
 
     /// <summary>A Java object: here a C# object whose type's full name is the Java class name.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected readonly Type m_type;
         protected readonly object m_instance;
@@ -29,8 +29,6 @@ namespace UnityEngine
 
         /// <summary>Calls an instance method.</summary>
         public void Call(string methodName, params object[] args) => Invoke(m_instance, BindingFlags.Instance, methodName, args);
-
-        public void Dispose() { }
 
         protected static Type FindClass(string className) =>
             AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(t => t != null)
@@ -60,13 +58,12 @@ namespace UnityEngine
         /// <summary>Calls a static method.</summary>
         public void CallStatic(string methodName, params object[] args) => Invoke(null, BindingFlags.Static, methodName, args);
 
-        /// <summary>Reads a static field or property; a plain object is wrapped when T is AndroidJavaObject.</summary>
+        /// <summary>Reads a static field; a plain object is wrapped when T is AndroidJavaObject.</summary>
         public T GetStatic<T>(string fieldName)
         {
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.Static;
-            MemberInfo member = (MemberInfo)m_type.GetField(fieldName, flags) ?? m_type.GetProperty(fieldName, flags)
+            FieldInfo field = m_type.GetField(fieldName, BindingFlags.Public | BindingFlags.Static)
                 ?? throw new AndroidJavaException("java.lang.NoSuchFieldError: " + m_type.FullName + "." + fieldName);
-            object value = member is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)member).GetValue(null);
+            object value = field.GetValue(null);
             if (typeof(T) == typeof(AndroidJavaObject) && value != null && !(value is AndroidJavaObject))
                 value = new AndroidJavaObject(value.GetType(), value);
             return (T)value;
@@ -85,13 +82,7 @@ namespace UnityEngine.Android
 
         internal void Granted(string name) => PermissionGranted?.Invoke(name);
         internal void Denied(string name) => PermissionDenied?.Invoke(name);
-
-        /// <summary>Falls back to PermissionDenied when nobody listens for "don't ask again", as the engine does.</summary>
-        internal void DeniedForGood(string name)
-        {
-            if (PermissionDeniedAndDontAskAgain != null) PermissionDeniedAndDontAskAgain(name);
-            else Denied(name);
-        }
+        internal void DeniedForGood(string name) => PermissionDeniedAndDontAskAgain?.Invoke(name);
     }
 
     /// <summary>The phone's permission system; the host sets what is granted and how the user answers.</summary>

@@ -15,8 +15,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -30,8 +28,6 @@ namespace UnityEngine
             get { return m_enabled; }
             set { if (m_enabled != value) { m_enabled = value; Refresh(); } }
         }
-
-        public bool isActiveAndEnabled => m_enabled && m_gameObject.activeInHierarchy;
 
         /// <summary>Brings the callbacks in line with the state: Awake once when first active, OnEnable/OnDisable.</summary>
         internal void Refresh()
@@ -102,7 +98,6 @@ namespace UnityEngine
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
         internal bool m_done, m_stopped;
-        internal Coroutine m_waiter;   // the coroutine waiting for this one
         private object m_wait;
         private int m_frame;
         private double m_until;
@@ -117,7 +112,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.s_time >= m_until - 1e-5;
                 case WaitForSecondsRealtime _: return Time.s_realtime >= m_until - 1e-5;
                 case Coroutine w: return w.m_done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
@@ -138,19 +132,14 @@ namespace UnityEngine
             if (!more)
             {
                 m_done = true;
-                // a parent waiting on this one goes on at once
-                if (m_waiter != null && !m_waiter.Finished && m_waiter.m_wait == this) m_waiter.Advance();
                 return;
             }
             m_frame = Time.frameCount;
             m_wait = m_routine.Current;
-            if (m_wait is IEnumerator nested) m_wait = m_owner.StartCoroutine(nested);
             switch (m_wait)
             {
                 case WaitForSeconds w: m_until = Time.s_time + w.m_seconds; break;
                 case WaitForSecondsRealtime r: m_until = Time.s_realtime + r.waitTime; break;
-                case Coroutine c when !c.m_done: c.m_waiter = this; break;
-                case Coroutine _: m_wait = null; break;
             }
         }
     }

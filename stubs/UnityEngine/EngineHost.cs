@@ -38,9 +38,9 @@ namespace UnityEngine
                 bool any = false;
                 foreach (Behaviour b in s_behaviours.ToArray())
                 {
-                    if (b.m_started || !b.m_onEnabled || b.m_destroyed || !(b is MonoBehaviour mb)) continue;
+                    if (b.m_started || !b.m_onEnabled || b.m_destroyed || !(b is MonoBehaviour)) continue;
                     b.m_started = any = true;
-                    if (Call(b, "Start") is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
+                    Call(b, "Start");
                 }
                 if (!any) break;
             }

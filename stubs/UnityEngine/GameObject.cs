@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool m_destroying;
         private readonly Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, true) { }
 
         internal GameObject(string name, bool rect, bool live)

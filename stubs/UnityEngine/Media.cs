@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -39,7 +38,6 @@ namespace UnityEngine
     /// <summary>A particle effect (nothing is drawn).</summary>
     public class ParticleSystem : Component
     {
-        public void Play() { }
         public void Stop() { }
     }
 
@@ -62,32 +60,21 @@ namespace UnityEngine
         RGBA32 = 4
     }
 
-    /// <summary>An image in memory; pixels start blank.</summary>
+    /// <summary>An image in memory (no pixels).</summary>
     public class Texture2D : Texture
     {
-        private Color[] m_pixels;
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            m_pixels = new Color[width * height];
         }
 
-        /// <summary>Copies the source rect of RenderTexture.active (blank black) to (destX, destY).</summary>
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-            for (int y = 0; y < (int)source.height; y++)
-                for (int x = 0; x < (int)source.width; x++)
-                    if (destX + x < width && destY + y < height)
-                        m_pixels[(destY + y) * width + destX + x] = Color.black;
-        }
+        /// <summary>Reads from RenderTexture.active, which is blank: nothing changes.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
 
         public void Apply() { }
-
-        public Color[] GetPixels() => (Color[])m_pixels.Clone();
     }
 
     /// <summary>A render target.</summary>

@@ -37,14 +37,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
 
-        public static string GetString(string key, string defaultValue = "") =>
-            Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         /// <summary>Writes the file (every Set already does).</summary>
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
@@ -64,11 +57,8 @@ namespace UnityEngine
     /// <summary>The phone's language, in the engine's order.</summary>
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown, Hindi
+        Chinese, Dutch, English, French, German, Indonesian, Italian, Japanese, Korean, Portuguese, Russian,
+        Spanish, Thai, ChineseSimplified, ChineseTraditional
     }
 
     /// <summary>App environment; the host may set every value.</summary>

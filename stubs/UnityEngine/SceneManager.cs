@@ -3,19 +3,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>A scene load in progress; done once the scene is built.</summary>
+    /// <summary>A scene load in progress.</summary>
     public class AsyncOperation : YieldInstruction
     {
         internal string m_scene;
         internal SceneManagement.LoadSceneMode m_mode;
-        public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0.9f;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -43,7 +41,6 @@ namespace UnityEngine.SceneManagement
             {
                 Debug.LogError("Scene '" + op.m_scene + "' couldn't be loaded: no view Scenes/" + op.m_scene);
             }
-            op.isDone = true;
         }
     }
 }

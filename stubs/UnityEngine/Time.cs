@@ -8,15 +8,12 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         /// <summary>Scaled seconds of the current frame.</summary>
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float time => (float)s_time;
         public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
             s_time += deltaTime;
             s_realtime += seconds;
@@ -25,7 +22,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_time = s_realtime = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     /// <summary>Shows a sprite.</summary>
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
     public class RawImage : MonoBehaviour
     {
         public Texture texture;
-        public Color color = Color.white;
 
         /// <summary>Sizes the RectTransform to the texture.</summary>
         public void SetNativeSize()
@@ -49,9 +47,6 @@ namespace UnityEngine.UI
     /// <summary>A scrolling area; positions 0..1.</summary>
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition = 1f;
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using Core.Utils;
 using Evrario;
@@ -29,6 +30,10 @@ public class RoundTests
     static string Word1Of(int pair) => Core.Localisation.TextManager.Get("Words." + Pair(pair).word1);
 
     static bool Showing(string name) => GameObject.Find(name + "(Clone)") != null;
+
+    /// <summary>The clip the object's animator plays (null when none or a clip with no data).</summary>
+    static string Clip(string name) => (typeof(UI.UIAnimator).GetField("m_clip", BindingFlags.NonPublic | BindingFlags.Instance)
+        .GetValue(GameObject.Find(name).GetComponent<UI.UIAnimator>()) as UI.UIAnimator.Clip)?.name;
 
     static int Skips => BankManager.Instance.GetCurrencyBalance("skip");
 
@@ -58,9 +63,10 @@ public class RoundTests
         Assert.Equal("0", Text("PlayerScore/ToScore"));
         EngineHost.Run(0.5f);
         Assert.Equal("1", Text("PlayerScore/ToScore"));
-        Assert.Equal(1, World.Get<ScoreCounter>().GetScore());
+        Assert.Equal("CorrectHandIn", Clip("CorrectHand"));
         EngineHost.Run(1.1f);
         Assert.Equal(Word1Of(1), Text("Ribbon/Word1"));
+        Assert.True(World.Get<DrawingArea>().Enabled);
     }
 
     [Theory]
@@ -75,7 +81,9 @@ public class RoundTests
         {
             GameEvents.SendRobotSaysStarted(Pair(0).word2.ToUpper());
             Assert.Equal(singleWord ? 1 : 0, s_incorrect);
+            // A correct guess closes guessing until the next words.
             GameEvents.SendRobotSaysStarted(Pair(0).word1.ToUpper());
+            GameEvents.SendRobotSaysStarted(Pair(0).word1);
             EngineHost.Step();
             Assert.Equal("1", Text("PlayerScore/ToScore"));
         }
@@ -109,6 +117,7 @@ public class RoundTests
     {
         StartRound();
         MutationHistoryManager.Instance.DoBankTransaction("skip", 2, "test");
+        World.Send("CanvasWidget", "OnSkipPressed");
         World.Send("CanvasWidget", "OnSkipPressed");
         Assert.Equal(1, Skips);
         EngineHost.Run(0.4f);
@@ -147,7 +156,9 @@ public class RoundTests
         {
             DrawWord(OtherWord());
             EngineHost.Run(0.2f);
+            Assert.Equal("Predict", Clip("RobotGuesser"));
             World.Send("CanvasWidget", "OnClearPressed");
+            Assert.Null(Clip("RobotGuesser"));
             World.Get<DrawingArea>().OnProcessDrawing();
             EngineHost.Run(1f);
             Assert.Equal(0, s_incorrect);
