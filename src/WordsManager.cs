@@ -151,6 +151,5 @@ public class WordsManager
     public void SetGameLevelVip()
     {
         SaveDataManager.SetBool(GAME_LEVEL_VIP, true);
-        SaveDataManager.Instance.Save(false);
     }
 }

@@ -190,13 +190,18 @@ public class RoundTests
     }
 
     [Fact]
-    public void ABannerClickOpensOnePausePopup()
+    public void ABannerClickOpensOnePausePopupThatTheBackKeyCloses()
     {
         StartRound();
         World.Send("UnityHelper", "OnAdBannerClick", "1");
         World.Send("UnityHelper", "OnAdBannerClick", "1");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<PopupPausedAfterSoftReset>());
         Assert.Equal(0f, Time.timeScale);
+        Input.HostKeyDown(KeyCode.Escape);
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<PopupPausedAfterSoftReset>());
+        Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
     }
 
     [Theory]
