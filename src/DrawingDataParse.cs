@@ -26,7 +26,7 @@ public class DrawingDataParse
 
     /// <summary>
     /// Shuffles the owned packs' words into pairs; the words of the packs saved as must-include
-    /// (the last gacha prizes) come first. With fewer than two owned words every pack is used.
+    /// (the last gacha prizes) come first.
     /// </summary>
     public void PrepareWordPairs()
     {
@@ -41,12 +41,6 @@ public class DrawingDataParse
             {
                 (mustInclude.Contains(pack.inventoryItemCode) ? first : rest).AddRange(pack.constantNames);
             }
-        }
-        if (first.Count + rest.Count < 2)
-        {
-            first.Clear();
-            rest.Clear();
-            foreach (WordPacks.Pack pack in WordsManager.Instance.Packs) rest.AddRange(pack.constantNames);
         }
         first.Shuffle();
         rest.Shuffle();
