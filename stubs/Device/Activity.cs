@@ -18,7 +18,11 @@ namespace android.app
         /// <summary>Actions of every intent started, in order.</summary>
         public static readonly List<string> StartedActivities = new List<string>();
 
-        public void startActivity(android.content.Intent intent) { StartedActivities.Add(intent.action); }
+        public void startActivity(android.content.Intent intent)
+        {
+            StartedActivities.Add(intent.action);
+            UnityEngine.Debug.Log("[phone] opened " + intent.action);
+        }
     }
 }
 

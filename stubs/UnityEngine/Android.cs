@@ -1,6 +1,9 @@
 // Stands in for the engine's Java bridge and the phone's permission system.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -85,13 +88,40 @@ namespace UnityEngine.Android
         internal void DeniedForGood(string name) => PermissionDeniedAndDontAskAgain?.Invoke(name);
     }
 
-    /// <summary>The phone's permission system; the host sets what is granted and how the user answers.</summary>
+    /// <summary>The phone's permission system; the host sets what is granted and how the user answers. The phone
+    /// keeps its state across runs (permissions.json beside the app's data), and a second denial of a permission is
+    /// "don't ask again", as on current phones.</summary>
     public static class Permission
     {
-        private static bool m_allGranted;
-        private static readonly System.Collections.Generic.HashSet<string> m_granted = new System.Collections.Generic.HashSet<string>();
-        // Denied names; true when the denial was "don't ask again".
-        private static readonly System.Collections.Generic.Dictionary<string, bool> m_denied = new System.Collections.Generic.Dictionary<string, bool>();
+        private class State
+        {
+            public bool all { get; set; }
+            public HashSet<string> granted { get; set; } = new HashSet<string>();
+            // Denied names; true when the denial was "don't ask again".
+            public Dictionary<string, bool> denied { get; set; } = new Dictionary<string, bool>();
+        }
+
+        private static State m_state;
+        private static string m_file;
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "permissions.json");
+
+        private static State Phone
+        {
+            get
+            {
+                if (m_state != null && m_file == FilePath) return m_state;
+                m_file = FilePath;
+                m_state = File.Exists(m_file) ? JsonSerializer.Deserialize<State>(File.ReadAllText(m_file)) : new State();
+                return m_state;
+            }
+        }
+
+        private static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Phone));
+        }
 
         /// <summary>Host: the user's answer to the next requests (true grants).</summary>
         public static bool HostAnswer = true;
@@ -99,11 +129,11 @@ namespace UnityEngine.Android
         /// <summary>Host: a denial is "don't ask again".</summary>
         public static bool HostDontAskAgain;
 
-        public static bool HasUserAuthorizedPermission(string permission) => m_allGranted || m_granted.Contains(permission);
+        public static bool HasUserAuthorizedPermission(string permission) => Phone.all || Phone.granted.Contains(permission);
 
         /// <summary>True after a plain denial; false before any request or after "don't ask again".</summary>
         public static bool ShouldShowRequestPermissionRationale(string permission) =>
-            !HasUserAuthorizedPermission(permission) && m_denied.TryGetValue(permission, out bool forGood) && !forGood;
+            !HasUserAuthorizedPermission(permission) && Phone.denied.TryGetValue(permission, out bool forGood) && !forGood;
 
         /// <summary>Asks for each name and answers at once through the callbacks.</summary>
         public static void RequestUserPermissions(string[] permissions, PermissionCallbacks callbacks)
@@ -111,33 +141,35 @@ namespace UnityEngine.Android
             foreach (string name in permissions)
             {
                 if (HasUserAuthorizedPermission(name)) callbacks?.Granted(name);
-                else if (m_denied.TryGetValue(name, out bool forGood) && forGood) callbacks?.DeniedForGood(name);
+                else if (Phone.denied.TryGetValue(name, out bool forGood) && forGood) callbacks?.DeniedForGood(name);
                 else if (HostAnswer)
                 {
-                    m_denied.Remove(name);
-                    m_granted.Add(name);
+                    Phone.denied.Remove(name);
+                    Phone.granted.Add(name);
                     callbacks?.Granted(name);
                 }
                 else
                 {
-                    m_denied[name] = HostDontAskAgain;
-                    if (HostDontAskAgain) callbacks?.DeniedForGood(name);
+                    bool never = HostDontAskAgain || Phone.denied.ContainsKey(name);
+                    Phone.denied[name] = never;
+                    if (never) callbacks?.DeniedForGood(name);
                     else callbacks?.Denied(name);
                 }
             }
+            Save();
         }
 
         /// <summary>Host: every permission is granted.</summary>
-        public static void HostGrantAll() { m_allGranted = true; }
+        public static void HostGrantAll() { Phone.all = true; Save(); }
 
         /// <summary>Host: no permission is granted (earlier denials are kept).</summary>
-        public static void HostRevokeAll() { m_allGranted = false; m_granted.Clear(); }
+        public static void HostRevokeAll() { Phone.all = false; Phone.granted.Clear(); Save(); }
 
         /// <summary>Host: a fresh phone: nothing granted or denied, the user grants.</summary>
         public static void HostReset()
         {
-            HostRevokeAll();
-            m_denied.Clear();
+            m_state = new State();
+            m_file = FilePath;
             HostAnswer = true;
             HostDontAskAgain = false;
         }

@@ -122,6 +122,7 @@ namespace UnityEngine
             foreach (Component c in go.m_components)
             {
                 if (c is UI.Text t && t.m_onEnabled && !string.IsNullOrEmpty(t.text)) sb.Append(" \"").Append(t.text).Append('"');
+                if (c is UI.Button b && !b.interactable) sb.Append(" (disabled)");
             }
             sb.Append('\n');
             foreach (Transform child in go.transform.m_children) Dump(child.gameObject, sb);

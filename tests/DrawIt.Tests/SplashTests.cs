@@ -80,13 +80,12 @@ public class SplashTests
         Permission.HostAnswer = false;
         PopupPermissions popup = MonoSingleton<PopupPermissions>.Instance;
         popup.RequestPermissions();
-        popup.RequestPermissions();
-        Assert.Equal(2, World.HelperCalls("Android_PermissionsAllow", "1"));
-        Assert.Empty(Activity.StartedActivities);
+        Assert.Equal(1, World.HelperCalls("Android_PermissionsAllow", "1"));
         Permission.HostAnswer = true;
         popup.RequestPermissions();
         popup.RequestPermissions();
+        Assert.Empty(Activity.StartedActivities);
         Assert.Equal(2, World.HelperCalls("Android_PermissionsAllow", "2"));
-        Assert.Equal(4, com.alvara.helper.U3dPlugin.Calls.Count);
+        Assert.Equal(3, com.alvara.helper.U3dPlugin.Calls.Count);
     }
 }
