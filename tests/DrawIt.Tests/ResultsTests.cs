@@ -31,7 +31,7 @@ public class ResultsTests
         Assert.Equal(new[] { "Ann", "", "Bob", "Cy" }, new[] { s.m_firstPlaceName.text, s.m_secondPlaceName.text, s.m_thirdPlaceName.text, s.m_forthPlaceName.text });
         Assert.Equal(new[] { "80", "50", "36", "22" }, new[] { s.m_firstPlaceCoins.text, s.m_secondPlaceCoins.text, s.m_thirdPlaceCoins.text, s.m_forthPlaceCoins.text });
         Assert.Equal("50", s.m_playerEarnings.text);
-        Assert.Equal(1, SaveDataManager.GetInt("GAMES_PLAYED", 0));
+        Assert.Equal((1, 1), (SaveDataManager.GetInt("GAMES_PLAYED", 0), SaveDataManager.GetInt("CHALLENGES_COMPLETED", 0)));
         World.Send("ResultsScreen", "OnContinuePressed");
         Assert.Equal(50, Bal("coin"));
         Assert.NotNull(GameObject.Find("StartScreen(Clone)"));
