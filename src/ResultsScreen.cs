@@ -429,8 +429,8 @@ public class ResultsScreen : UI.Screen
  
 
     /// <summary>
-    /// Every exit from this screen passes through here. When the skip offer was shown, the counter
-    /// that Awake checks is increased.
+    /// Every exit from this screen passes through here. When the skip offer was shown and not taken,
+    /// the counter that Awake checks is increased.
     /// </summary>
     private void TransitionToHomeScreen()
     {

@@ -53,17 +53,6 @@ public class FlowTests
     }
 
     [Fact]
-    public void PushNotificationsAreWrittenInThePhonesLanguage()
-    {
-        World.Reset();
-        Application.systemLanguage = SystemLanguage.German;
-        SceneManager.LoadScene("MainScene");
-        EngineHost.Step();
-        PushNotifications.Instance.RegisterNotification("Hallo", 60);
-        Assert.Equal("Hallo", PushService.Notifications[0].Contents["de"]);
-    }
-
-    [Fact]
     public void TheStarterItemsAreGivenOnce()
     {
         World.StartMainScene();

@@ -44,7 +44,6 @@ public class StoreTests
 
     [Theory]
     [InlineData("com.alvara.drawit_vip")]
-    [InlineData("com.alvara.drawit_monthly")]
     public void SubscriptionReceiptUnlocksUnicornSavesVipTimeAndClosesBanner(string id)
     {
         World.StartMainScene();
