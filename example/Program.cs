@@ -1,5 +1,6 @@
 // The host's part: loads the splash scene, runs the player loop and reads host commands from stdin, one a line.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Android;
@@ -88,21 +89,12 @@ public static class Program
 
     private static void Draw(string[] parts)
     {
+        List<Vector3> points = new List<Vector3>();
         for (int i = 1; i < parts.Length; i++)
         {
             string[] xy = parts[i].Split(',');
-            Vector3 point = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
-            if (i == 1)
-            {
-                Input.HostPress(point);
-            }
-            else
-            {
-                Input.HostMove(point);
-            }
-            EngineHost.Step();
+            points.Add(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0));
         }
-        Input.HostRelease();
-        EngineHost.Step();
+        EngineHost.Stroke(points);
     }
 }

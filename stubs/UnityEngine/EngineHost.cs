@@ -72,6 +72,19 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
+        /// <summary>One stroke: pressed at the first point, moved through the rest a frame a point, then released.</summary>
+        public static void Stroke(IList<Vector3> points)
+        {
+            for (int i = 0; i < points.Count; i++)
+            {
+                if (i == 0) Input.HostPress(points[i]);
+                else Input.HostMove(points[i]);
+                Step();
+            }
+            Input.HostRelease();
+            Step();
+        }
+
         /// <summary>Destroys every object (with callbacks) and clears loads, destroys, caches, clocks, input and GUI.</summary>
         public static void Reset()
         {

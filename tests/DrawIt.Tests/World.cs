@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Core.Utils;
@@ -75,21 +76,12 @@ public static class World
     /// <summary>One stroke through the given points, a frame a point, as the host's draw command.</summary>
     public static void Draw(params float[] xy)
     {
+        List<Vector3> points = new List<Vector3>();
         for (int i = 0; i < xy.Length; i += 2)
         {
-            Vector3 point = new Vector3(xy[i], xy[i + 1], 0);
-            if (i == 0)
-            {
-                Input.HostPress(point);
-            }
-            else
-            {
-                Input.HostMove(point);
-            }
-            EngineHost.Step();
+            points.Add(new Vector3(xy[i], xy[i + 1], 0));
         }
-        Input.HostRelease();
-        EngineHost.Step();
+        EngineHost.Stroke(points);
     }
 
     /// <summary>Finished calls made to the native helper under that Java method name.</summary>
