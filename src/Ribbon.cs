@@ -63,11 +63,11 @@ public class Ribbon : MonoBehaviour
 
     void Start ()
     {
-        GrabNextWords();
         DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
         // The OR keeps a single-word mode set by SetTutorial, and settings can only turn the mode
         // on. SetTutorial has to run before Start to affect the intro animation.
         m_singleWord = m_singleWord || gameSettings.gameplay.singleWordOption;
+        GrabNextWords();
         if(m_singleWord)
             m_uiAnimator.PlayAnimation(m_tutorial ? ANIM_TUTORIALRIBBONINSINGLE : ANIM_RIBBONINSINGLE);
         else

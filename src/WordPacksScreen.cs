@@ -207,8 +207,8 @@ public class WordPacksScreen : UI.Screen
         m_wordPackInvCodeToVipWin = wordPackItem.itemRarityVipID;
  
         // For example, with 12 cells the prize leaves the candidates once more than 6 packs are
-        // locked.
-        if (lockedNum > m_cellsTransform.childCount / 2)
+        // locked, unless it is the last candidate.
+        if (lockedNum > m_cellsTransform.childCount / 2 && commonInventoryItems.Count + rareInventoryItems.Count > 1)
         { //如果锁定数量大于总数的50%，则这些包都不应该成为合集中的一员。那么就不用想到，稀有的道具和普通的道具。
             rareInventoryItems.Remove(wordPackItem);
             commonInventoryItems.Remove(wordPackItem);

@@ -55,6 +55,7 @@ namespace com.alvara.helper
         public static void Android_NativeCloseAd() => Record("Android_NativeCloseAd");
         public static void Android_DebuggingAds() => Record("Android_DebuggingAds");
         public static void Android_ShowRecommend() => Record("Android_ShowRecommend");
+        public static void Android_RemoveRecommend() => Record("Android_RemoveRecommend");
         #endregion
 
         #region Billing

@@ -75,6 +75,8 @@ public class RoundTests
     public void TheRibbonIgnoresCaseAndInSingleWordModeTakesOnlyWord1(bool singleWord)
     {
         StartRound(() => DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.singleWordOption = singleWord);
+        // Only the words in play are counted.
+        Assert.Equal(singleWord ? 0 : 1, SaveDataManager.GetInt("TIMES_WORD_USED_", Pair(0).word2, 0));
         GameEvents.IncorrectGuess += CountIncorrect;
         s_incorrect = 0;
         try

@@ -17,7 +17,7 @@ public class SdkTests
     static readonly string[] Routes = {
         "PLATFORMTYPE GetPlatformType 0", "LANGUAGETYPE - 0", "PERMISSIONSALLOW PermissionsAllow 1",
         "BILLINGPRICE BillingPrice 0", "BILLING Billing 2", "RESTORE Restore 0", "CHECKHUAWEIBILLING CheckHuaWeiBilling 0",
-        "CONVERT ConvertCode 2", "PROMOTEHT ShowRecommend 0", "REMOVEPROMOTEHT ShowRecommend 0",
+        "CONVERT ConvertCode 2", "PROMOTEHT ShowRecommend 0", "REMOVEPROMOTEHT RemoveRecommend 0",
         "CHECKINTERSTITIALADSREADY CheckInterstitialAd 0", "INTERSTITIALADS InterstitialAD 1", "BANNERADS BannerAD 0",
         "CLOSEBANNERADS CloseBannerAD 0", "NATIVEADS NativeAd 0", "NATIVECLOSEADS NativeCloseAd 0",
         "CHECKVIDEOADSISREADY GetVideoAD 0", "PLAYVIDEOADS PlayVideoAD 1", "DEBUGGINGADS DebuggingAds 0",
@@ -120,6 +120,8 @@ public class SdkTests
         Assert.Equal(3, dst.n);
         Assert.True(JSONFields.FromJSONString(dst, "{\"arr\":[5]}"));
         Assert.Equal(new[] { 5, 2, 3 }, dst.arr);
+        Assert.True(JSONFields.FromJSONString(dst, "{\"n\":null,\"S\":null}"));
+        Assert.Equal((3, "s"), (dst.n, dst.S));
         Assert.False(JSONFields.FromJSONString(dst, "[1]"));
     }
 

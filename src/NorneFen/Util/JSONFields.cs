@@ -109,8 +109,9 @@ public class JSONFields
 		// recognize field corresponding to JSON object and value of its
 		System.Type fieldType = field.FieldType;
 		object val;
-		// Keys are matched by exact member name; a missing key leaves the member unchanged.
-		if ( json.TryGetValue( field.Name, out val ) == false ) return;
+		// Keys are matched by exact member name; a missing key or a null value leaves the member
+		// unchanged.
+		if ( json.TryGetValue( field.Name, out val ) == false || val == null ) return;
 
 		// value type for its
 		System.Type valType = val.GetType();
@@ -191,7 +192,7 @@ public class JSONFields
 		object val;
 		// Same rules as the field overload. The property needs a setter for plain values and a
 		// getter for arrays and objects.
-		if ( json.TryGetValue( property.Name, out val ) == false ) return;
+		if ( json.TryGetValue( property.Name, out val ) == false || val == null ) return;
 
 		// value type for its
 		System.Type valType = val.GetType();

@@ -312,8 +312,8 @@ namespace Assests.SDKManager.Scripts.Services
             Logger.LogError("---------------RemovePromoteHT():");
             try
             {
-                AndroidPlugin("Android_ShowRecommend");
-                Logger.LogError("OK  Android_ShowRecommend");
+                AndroidPlugin("Android_RemoveRecommend");
+                Logger.LogError("OK  Android_RemoveRecommend");
 
             }
             catch (Exception e)
