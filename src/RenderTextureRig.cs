@@ -20,6 +20,8 @@ public class RenderTextureRig : BaseBehaviour
         // Child of the camera, 1000 units ahead on its local z axis.
         obInstance.transform.localPosition = new Vector3(0, 0, 1000);
 
+        // A texture from an earlier Init is freed before it is replaced.
+        if (m_renderTexture != null) Destroy(m_renderTexture);
         m_renderTexture = new RenderTexture(m_resWidth, m_resHeight, 24);
         m_camera.targetTexture = m_renderTexture;
     }
@@ -40,5 +42,11 @@ public class RenderTextureRig : BaseBehaviour
         image.Apply();
         RenderTexture.active = m_currentRT;
         return image;
+    }
+
+    protected override void OnDestroy()
+    {
+        // The texture is not freed with the rig.
+        if (m_renderTexture != null) Destroy(m_renderTexture);
     }
 }

@@ -397,7 +397,7 @@ public class ResultsScreen : UI.Screen
 
 
             var dic = new Dictionary<string, string>();
-            dic.Add("Levels_" + XPManager.Instance.GetLevel().ToString(), "DoubleCoins");
+            dic.Add("Levels_" + XPManager.Instance.GetLevel().ToString(), "Skips");
             Assests.SDKManager.Scripts.Services.Extentions.MonoSingleton<AnalyticsManager>.Instance.UpLoadTDEvent("Reward_Video", dic);
         }
     }

@@ -16,7 +16,7 @@ namespace UnityEngine
     }
 
     /// <summary>A Java object: here a C# object whose type's full name is the Java class name.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly Type m_type;
         protected readonly object m_instance;
@@ -29,6 +29,9 @@ namespace UnityEngine
         }
 
         internal AndroidJavaObject(Type type, object instance) { m_type = type; m_instance = instance; }
+
+        /// <summary>Releases the Java reference; a C# object holds none.</summary>
+        public void Dispose() { }
 
         /// <summary>Calls an instance method.</summary>
         public void Call(string methodName, params object[] args) => Invoke(m_instance, BindingFlags.Instance, methodName, args);

@@ -44,7 +44,7 @@ namespace Assests.SDKManager.Scripts.Services
             {
                 try
                 {
-                    AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
+                    using AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
                     if (jc != null)
                     {
                         // obj becomes the Java argument list. With no extra arguments it is empty,
@@ -62,8 +62,8 @@ namespace Assests.SDKManager.Scripts.Services
             {
                 try
                 {
-                    AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
-                    AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                    using AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
+                    using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call(funcName, obj);
 
                 }

@@ -59,9 +59,9 @@ namespace Assests.SDKManager.Scripts.Services.Ads
             DrawItGameSettings drawItGameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
             RewardVideoTime = drawItGameSettings.adsSettings.RewardVideoTime;
             InterstitialTime = drawItGameSettings.adsSettings.InterstitialAdsTime;
-            // This overwrites the value assigned on the previous line, so the interstitial poller
-            // uses the TapTap interval.
-            InterstitialTime = drawItGameSettings.adsSettings.TapTapInterstitialAdsTime;
+            // In TapTap mode the interstitial poller uses the TapTap interval instead.
+            if (SDKManagerSetting.Instance.enableTapTapMode)
+                InterstitialTime = drawItGameSettings.adsSettings.TapTapInterstitialAdsTime;
             StartCoroutine(CheckRewardedVideoAvailability());
             StartCoroutine(CheckIntertitialAvailability());
         }
