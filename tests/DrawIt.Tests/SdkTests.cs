@@ -122,6 +122,7 @@ public class SdkTests
         Assert.Equal(new[] { 5, 2, 3 }, dst.arr);
         Assert.True(JSONFields.FromJSONString(dst, "{\"n\":null,\"S\":null}"));
         Assert.Equal((3, "s"), (dst.n, dst.S));
+        Assert.Equal("{\"arr\":[0,0,0],\"S\":null}", JSONFields.ToJSONString(new Doc { S = null }, "a"));
         Assert.False(JSONFields.FromJSONString(dst, "[1]"));
     }
 

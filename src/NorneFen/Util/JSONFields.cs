@@ -289,7 +289,6 @@ public class JSONFields
 			// member.
 			if ( IsJSONField( attrs, url ) == false ) continue;
 
-			// Member values must be non-null, because AddJSONField calls GetType on them.
 			AddJSONField( field.Name, field.GetValue( obj ), url, json );
 		}
 
@@ -333,6 +332,9 @@ public class JSONFields
 	/// @param[in,out] json json-data add
 	public static void AddJSONField( string name, object val,
 			string url, Dictionary<string, object> json ) {
+		// A null member is written as JSON null.
+		if ( val == null ) { json.Add( name, null ); return; }
+
 		// string is a class, so it must be tested before the array and class branches.
 		System.Type valType = val.GetType();
 
