@@ -288,11 +288,11 @@ public class CanvasWidget : MonoBehaviour
             }
 
             // The argument goes straight to SetActive, so false hides the tally.
-            m_currencyButtons.HideSkipTallyCount(false);
+            m_currencyButtons.ShowSkipTallyCount(false);
         }
         else
         {
-            m_currencyButtons.HideSkipTallyCount(true);
+            m_currencyButtons.ShowSkipTallyCount(true);
 
             if (m_skipVideoIcon)
             {

@@ -99,7 +99,7 @@ public class CurrencyButtons : BaseBehaviour
     /// <summary>
     /// The argument goes to SetActive: true shows the tally objects and false hides them.
     /// </summary>
-    public void HideSkipTallyCount(bool show)
+    public void ShowSkipTallyCount(bool show)
     {
         if (m_skipCurrencyValueText)
         {

@@ -281,7 +281,7 @@ public class DrawItCustomiseCell : BaseBehaviour
                 {
                     // Subscribe before showing the ad. The handler rewards only when the finished
                     // placement matches "OnCellPressed", and then unsubscribes itself.
-                    AdManager.AdRewardVideoFinished += WatchVideoForCarButtonPressed;
+                    AdManager.AdRewardVideoFinished += WatchVideoForCharacterCallback;
 
                     Assests.SDKManager.Scripts.Services.Extentions.MonoSingleton<AdManager>.Instance.ShowRewardedAd("OnCellPressed");
                 }
@@ -301,10 +301,10 @@ public class DrawItCustomiseCell : BaseBehaviour
         MonoSingleton<Core.Audio.AudioManager>.Instance.Play(AudioClips.AUDIO_SFX_CONFIRM);
     }
 
-    private void WatchVideoForCarButtonPressed(string s)
+    private void WatchVideoForCharacterCallback(string s)
     {
         if (s == "OnCellPressed") { TryRewardTheme(); }
-        AdManager.AdRewardVideoFinished -= WatchVideoForCarButtonPressed;
+        AdManager.AdRewardVideoFinished -= WatchVideoForCharacterCallback;
     }
     private void TryRewardTheme()
     {

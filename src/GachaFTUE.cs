@@ -68,14 +68,14 @@ public class GachaFTUE : MonoBehaviour
 
         bool seenFirstFTUE = SaveDataManager.GetBool("GACHA_FTUE_SEEN");
 
-        Debug.Log(">>>>" + WordsManager.Instance.GetLevel() + " == ownAllPacks == " + !ownAllPacks  + " == seenFirstFTUE ==" + !seenFirstFTUE);
-        // When WordsManager.Instance.GetLevel() is true, the hint is shown without checking coins,
+        Debug.Log(">>>>" + WordsManager.Instance.IsVipPackDue() + " == ownAllPacks == " + !ownAllPacks  + " == seenFirstFTUE ==" + !seenFirstFTUE);
+        // When WordsManager.Instance.IsVipPackDue() is true, the hint is shown without checking coins,
         // the seen flag or the counter.
-        if (currentCoinBalance >= cost || WordsManager.Instance.GetLevel())
+        if (currentCoinBalance >= cost || WordsManager.Instance.IsVipPackDue())
         {
             if (!ownAllPacks)
             {
-                if(WordsManager.Instance.GetLevel())
+                if(WordsManager.Instance.IsVipPackDue())
                 {
                     ShowFTUE();
                 }

@@ -44,7 +44,7 @@ public class StartScreen : UI.Screen
     public void OnWordPacksPressed()
     {
         if (WordPacksScreen.HasEnoughItemsForGatcha() &&
-            (MonoSingleton<BankManager>.Instance.GetCurrencyBalance("coin") >= WordPacksScreen.GetGatchaCost() || WordsManager.Instance.GetLevel()))
+            (MonoSingleton<BankManager>.Instance.GetCurrencyBalance("coin") >= WordPacksScreen.GetGatchaCost() || WordsManager.Instance.IsVipPackDue()))
         {
             DrawItScreenManager.ReplaceAllScreens(DrawItScreenManager.Screen.WORD_PACKS_SCREEN);
         }

@@ -181,8 +181,8 @@ public class WordPacksScreen : UI.Screen
 
         DrawItServerObject.WordPacks.Pack winnerPack = null;
         // The rare prize is tried on the second spin, when no unowned common pack is left, or when
-        // GetLevel is true. The common prize is used otherwise or when no rare pack comes back.
-        if (m_usedFirstSpin || commonInventoryItems.Count == 0|| WordsManager.Instance.GetLevel())
+        // IsVipPackDue is true. The common prize is used otherwise or when no rare pack comes back.
+        if (m_usedFirstSpin || commonInventoryItems.Count == 0|| WordsManager.Instance.IsVipPackDue())
         {
             winnerPack = WordsManager.Instance.GetFirstRareWordPackForGatchaWin();
         }
@@ -193,7 +193,7 @@ public class WordPacksScreen : UI.Screen
         }
 
         // FTV 类型次数达到则奖励VP
-        if (WordsManager.Instance.GetLevel())
+        if (WordsManager.Instance.IsVipPackDue())
         {
             m_wordPackInvCodeToWin = WordsManager.Instance.GetWordsItemVip;
         }
@@ -240,7 +240,7 @@ public class WordPacksScreen : UI.Screen
 
 
         //判断当前是Vip 
-        if (WordsManager.Instance.GetLevel())
+        if (WordsManager.Instance.IsVipPackDue())
         {
             m_cellWinner.Configure(WordsManager.Instance.GetWordsItemVip, GetRandomCommonColor(), m_rareColor);
         }
@@ -386,8 +386,8 @@ public class WordPacksScreen : UI.Screen
             numPurchases = Mathf.Min(numPurchases, settings.gatchaSettings.costs.Length - 1);
             Core.Utils.SaveDataManager.SetInt("GATCHAS_PURCHASED", Mathf.Min(numPurchases + 1, settings.gatchaSettings.costs.Length - 1));
 
-            // When GetLevel is true, no coins are charged and SetGameLevelVip is called instead.
-            if (WordsManager.Instance.GetLevel())
+            // When IsVipPackDue is true, no coins are charged and SetGameLevelVip is called instead.
+            if (WordsManager.Instance.IsVipPackDue())
             {
                 WordsManager.Instance.SetGameLevelVip();
             }

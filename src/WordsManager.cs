@@ -140,7 +140,7 @@ public class WordsManager
     /// <summary>
     /// True while the player's level has reached the VIP pack level and the VIP pack was not yet given.
     /// </summary>
-    public bool GetLevel()
+    public bool IsVipPackDue()
     {
         return Core.XP.XPManager.Instance.GetLevel() >= m_data.vipPackLevel && !SaveDataManager.GetBool(GAME_LEVEL_VIP, false);
     }

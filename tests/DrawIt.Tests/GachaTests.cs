@@ -54,7 +54,7 @@ public class GachaTests
         Open(100, level: 4);
         World.Send("WordPacksScreen", "OnSpinPressed");
         Assert.Equal(100, ResultsTests.Bal("coin"));
-        Assert.False(WordsManager.Instance.GetLevel());
+        Assert.False(WordsManager.Instance.IsVipPackDue());
         Assert.False(Owns("royal"));
         EngineHost.Run(4);
         Assert.Equal("GET", GameObject.Find("SpinButton/SpinText").GetComponent<UnityEngine.UI.Text>().text);

@@ -47,9 +47,9 @@ public class StoreTests
     public void SubscriptionReceiptUnlocksUnicornSavesVipTimeAndClosesBanner(string id)
     {
         World.StartMainScene();
-        ProductManager.Instance.aa(new Receipt(id, false));
+        ProductManager.Instance.ApplyStoreReceipt(new Receipt(id, false));
         Assert.False(OwnsUnicorn());
-        ProductManager.Instance.aa(new Receipt(id, true));
+        ProductManager.Instance.ApplyStoreReceipt(new Receipt(id, true));
         Assert.True(OwnsUnicorn());
         Assert.NotEmpty(ProductManager.Instance.VipTime);
         Assert.Equal(ProductManager.Instance.VipTime, SaveDataManager.GetString("VipTime", ""));
@@ -61,7 +61,7 @@ public class StoreTests
     public void RemoveAdsReceiptSetsGameNotAdsOnly()
     {
         World.StartMainScene();
-        ProductManager.Instance.aa(new Receipt("com.alvara.drawit_remove_ads", true));
+        ProductManager.Instance.ApplyStoreReceipt(new Receipt("com.alvara.drawit_remove_ads", true));
         Assert.True(GameDataManager.GameNotAds);
         Assert.False(OwnsUnicorn());
         Assert.Equal(1, World.HelperCalls("Android_CloseBannerAD"));

@@ -304,7 +304,7 @@ namespace Evrario.Market
 			
 			AdManager.Instance.CloseBannerAd();
         }
-		public void aa(UnityEngine.Purchasing.Product p)
+		public void ApplyStoreReceipt(UnityEngine.Purchasing.Product p)
 		{
 			if (p.definition.id == "com.alvara.drawit_vip" || p.definition.id == "com.alvara.drawit_monthly")
 			{

@@ -53,7 +53,7 @@ namespace Assests.SDKManager.Scripts.Services.Permissions
         /// <summary>
         /// True when the phone would show why the permission is needed (after a plain refusal).
         /// </summary>
-        public static bool ShowPermissionsExplanation(AndroidPermission permission)
+        public static bool ShouldShowPermissionsExplanation(AndroidPermission permission)
         {
             return Permission.ShouldShowRequestPermissionRationale(GetName(permission));
         }

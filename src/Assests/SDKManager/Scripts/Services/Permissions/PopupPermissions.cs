@@ -61,7 +61,7 @@ namespace Assests.SDKManager.Scripts.Services.Permissions
         {
             if (GameDataManager.Permissions.WasPermissionRequested(AndroidPermission.WRITE_EXTERNAL_STORAGE)
                 && !PermissionsManager.IsPermissionGranted(AndroidPermission.WRITE_EXTERNAL_STORAGE)
-                    && !PermissionsManager.ShowPermissionsExplanation(AndroidPermission.WRITE_EXTERNAL_STORAGE)
+                    && !PermissionsManager.ShouldShowPermissionsExplanation(AndroidPermission.WRITE_EXTERNAL_STORAGE)
                   )
             {
                 return true;
@@ -76,7 +76,7 @@ namespace Assests.SDKManager.Scripts.Services.Permissions
         {
             if (GameDataManager.Permissions.WasPermissionRequested(AndroidPermission.READ_PHONE_STATE)
                 && !PermissionsManager.IsPermissionGranted(AndroidPermission.READ_PHONE_STATE)
-                    && !PermissionsManager.ShowPermissionsExplanation(AndroidPermission.READ_PHONE_STATE)
+                    && !PermissionsManager.ShouldShowPermissionsExplanation(AndroidPermission.READ_PHONE_STATE)
                    )
             {
                 return true;
