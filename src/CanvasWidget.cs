@@ -133,7 +133,7 @@ public class CanvasWidget : MonoBehaviour
         AdManager.AdRewardVideoFinished += WatchVideoForSkipsCallback;
     }
 
-    private void HandleCurrencyUpdated(int obj)
+    private void HandleCurrencyUpdated(int balance)
     {
         ConfigSkipbuttonVisual();
     }

@@ -18,11 +18,11 @@ public class TimeUp : Core.Utils.BaseBehaviour
     {
         base.Awake();
 
-        CharacterThemeAccessor previousCharacter = DrawItThemeUtils.Instance.GetCurrentlyEquippedCharacter();
+        CharacterThemeAccessor equippedCharacter = DrawItThemeUtils.Instance.GetCurrentlyEquippedCharacter();
         // With no equipped character, the image keeps its prefab sprite.
-        if (previousCharacter != null)
+        if (equippedCharacter != null)
         {
-            m_image.sprite = previousCharacter.m_characterUnlock;
+            m_image.sprite = equippedCharacter.m_characterUnlock;
             m_image.SetNativeSize();
         }
 

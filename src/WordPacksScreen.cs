@@ -55,7 +55,7 @@ public class WordPacksScreen : UI.Screen
 
     public string m_wordPackInvCodeToWin;
     public string m_oldWordPackInvCodeToWin;
-    public string m_wordPackInvCodeToVipWin;
+    public string m_wordPackRarityVipIDToWin;
     public bool m_usedVipFirstSpin;
     private bool m_usedFirstSpin;
     public string RARITY_COMMON { get; private set; }
@@ -204,7 +204,7 @@ public class WordPacksScreen : UI.Screen
         LanneVik.InventoryItem wordPackItem = 
             Evrario.Market.InventoryItemManager.Instance.GetInventoryItem(m_wordPackInvCodeToWin);
         // StartSpinAndAward holds back the award when this equals the VIP pack rarity.
-        m_wordPackInvCodeToVipWin = wordPackItem.itemRarityVipID;
+        m_wordPackRarityVipIDToWin = wordPackItem.itemRarityVipID;
  
         // For example, with 12 cells the prize leaves the candidates once more than 6 packs are
         // locked, unless it is the last candidate.
@@ -490,9 +490,9 @@ public class WordPacksScreen : UI.Screen
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("Levels_" + Core.XP.XPManager.Instance.GetLevel().ToString(), "WordPack");
             MonoSingleton<Assests.SDKManager.Scripts.Services.Analytics.AnalyticsManager>.Instance.UpLoadTDEvent("Reward_Video", dic);
-            Debug.Log("单词名字："+ m_wordPackInvCodeToWin +" == " + m_wordPackInvCodeToVipWin);
+            Debug.Log("单词名字："+ m_wordPackInvCodeToWin +" == " + m_wordPackRarityVipIDToWin);
 
-            if (m_wordPackInvCodeToVipWin.Equals("drawit_item_rarity_vip_pack"))
+            if (m_wordPackRarityVipIDToWin.Equals("drawit_item_rarity_vip_pack"))
             {
                 Debug.Log("获取的Vip 弹出看视屏是否获得");
                 m_oldWordPackInvCodeToWin = m_wordPackInvCodeToWin;

@@ -35,7 +35,7 @@ namespace Assests.SDKManager.Scripts.Services
         /// call runs. Exceptions are caught and logged here, so callers never see a failure and get
         /// no result back.
         /// </summary>
-        public static void AndroidPlugin(string funcName, params object[] obj)
+        public static void AndroidPlugin(string funcName, params object[] args)
         {
             // With bIsPlugin false, funcName is called as a static method of the helper class.
             // Otherwise it is called as an instance method on the object in that class's static
@@ -47,9 +47,9 @@ namespace Assests.SDKManager.Scripts.Services
                     using AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
                     if (jc != null)
                     {
-                        // obj becomes the Java argument list. With no extra arguments it is empty,
+                        // args becomes the Java argument list. With no extra arguments it is empty,
                         // so the target method must take none.
-                        jc.CallStatic(funcName, obj);
+                        jc.CallStatic(funcName, args);
                     }
 
                 }
@@ -64,7 +64,7 @@ namespace Assests.SDKManager.Scripts.Services
                 {
                     using AndroidJavaClass jc = new AndroidJavaClass("com.alvara.helper.U3dPlugin");
                     using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-                    jo.Call(funcName, obj);
+                    jo.Call(funcName, args);
 
                 }
                 catch (Exception e)
