@@ -140,8 +140,7 @@ public class ResultsScreen : UI.Screen
         DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
         float xpReward = points * gameSettings.xpSystemSettings.xpModifier;
         xpReward *= gameSettings.levelCompleteSettings.xpScalar;
-        var xop = Mathf.RoundToInt(xpReward);
-        XPManager.Instance.GiveXP(xop);
+        XPManager.Instance.GiveXP(Mathf.RoundToInt(xpReward));
     }
 
     /// <summary>

@@ -469,8 +469,7 @@ public class WordPacksScreen : UI.Screen
         DrawItGameSettings settings = DrawItGameSettingsManager.Instance.GetGameSettings();
         int numPurchases = Core.Utils.SaveDataManager.GetInt("GATCHAS_PURCHASED", 0);
         numPurchases = Mathf.Min(numPurchases, settings.gatchaSettings.costs.Length - 1);
-        int cost = settings.gatchaSettings.costs[numPurchases];
-        return cost;
+        return settings.gatchaSettings.costs[numPurchases];
     }
 
     /// <summary>

@@ -21,7 +21,7 @@ namespace Core.Utils
         public static T ShowPopup<T>(string path, Action<int> callback = null) where T : PopupBase
         {
             GameObject prefab = Resources.Load<GameObject>(path);
-            GameObject popupObject = Instantiate(prefab) as GameObject;
+            GameObject popupObject = Instantiate(prefab);
             T popup = popupObject.GetComponent<T>();
             popup.m_callback = callback;
             return popup;

@@ -95,11 +95,7 @@ namespace Evrario.Market
 		}
 
 		private Inventory GetInventoryObjectFromCache() {
-			Inventory inventory = null;
-
-			
-			
-			return inventory;
+			return null;
 		}
 
 		/// <summary>

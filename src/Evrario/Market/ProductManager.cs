@@ -86,8 +86,7 @@ namespace Evrario.Market
 
 		public bool HasPurchasedSubscription()
 		{
-			var result = false;
-		  return result;
+			return false;
 		}
 		
 
