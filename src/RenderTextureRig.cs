@@ -46,7 +46,7 @@ public class RenderTextureRig : BaseBehaviour
 
     protected override void OnDestroy()
     {
-        // The texture is not freed with the rig.
+        // Destroying the rig does not free its texture, so it is destroyed here.
         if (m_renderTexture != null) Destroy(m_renderTexture);
     }
 }

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 2-4: the start of MainScene, the tutorial, finding players.</summary>
+/// <summary>The start of MainScene, the tutorial, finding players.</summary>
 public class FlowTests
 {
     /// <summary>The app started again on the same saved data.</summary>

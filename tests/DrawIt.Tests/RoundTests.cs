@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5-8: a drawing round, skip and clear, pause, game over.</summary>
+/// <summary>A drawing round, skip and clear, pause, game over.</summary>
 public class RoundTests
 {
     /// <summary>Home → Play → finding players → game screen, run until the ribbon has opened the round.</summary>
